@@ -86,9 +86,14 @@ public static class Program
         Console.WriteLine(Commands);
     }
 
+    /// <summary>
+    /// A panel can be pressed when it is shown and the map is on the screen: at a station the map
+    /// eases to x = 960, the middle of a 1920-wide canvas, and it slides off for the trip.
+    /// </summary>
     static void Choose(MapManager mapManager, int panel, Action choose)
     {
-        if (mapManager.transform.GetChild(panel).gameObject.activeSelf)
+        float mapX = mapManager.transform.position.x;
+        if (mapManager.transform.GetChild(panel).gameObject.activeSelf && mapX > 0 && mapX < 1920)
         {
             choose();
         }
