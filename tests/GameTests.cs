@@ -81,7 +81,12 @@ public class GameTests
         float x = map.transform.GetChild(panel).position.x;
         string node = map.mapNodes.Find(n => Math.Abs(n.position.x - x) < 1).name;
         int line = node[node.Length - 1] - '0';
-        return map.lineHandler.lineObjects[line - 1].GetComponent<SpriteRenderer>().color.Equals(map.lineHandler.lineColor[1]);
+        return LineShown(map.lineHandler.lineObjects[line - 1]);
+    }
+
+    bool LineShown(GameObject line)
+    {
+        return line.GetComponent<SpriteRenderer>().color.Equals(map.lineHandler.lineColor[1]);
     }
 
     [Fact]
@@ -112,9 +117,9 @@ public class GameTests
         Assert.InRange(Number(0, 1), 25, 299);
         Assert.InRange(Number(0, 2), 5, 59);
         Assert.NotEqual(map.currentCity, Words(0, 0));
-        Assert.Equal(map.currentCity, map.transform.GetChild(3).GetChild(0).GetChild(0).GetComponent<Text>().text);
+        Assert.Equal(map.currentCity, Words(3, 0));
         Assert.True(LineShownUnder(0));
-        Assert.Single(map.lineHandler.lineObjects, line => line.GetComponent<SpriteRenderer>().color.Equals(map.lineHandler.lineColor[1]));
+        Assert.Single(map.lineHandler.lineObjects, LineShown);
 
         for (int frame = 0; frame < 120; frame++)
         {
@@ -216,7 +221,7 @@ public class GameTests
         Assert.Equal(0, resources.passengersBoarded);
         Assert.Equal(new[] { "Passengers -" + boarded + " PopInFadeDown", "Money +" + fares + " PopInFadeOut" }, Popups());
 
-        Assert.Equal(city, map.transform.GetChild(3).GetChild(0).GetChild(0).GetComponent<Text>().text);
+        Assert.Equal(city, Words(3, 0));
         for (int panel = 0; panel < 3; panel++)
         {
             Assert.True(map.transform.GetChild(panel).gameObject.activeSelf);
