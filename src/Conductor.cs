@@ -113,7 +113,8 @@ public class Conductor : MonoBehaviour
                     SetTrainOffset(0.05f);
 
                     // End Move
-                    distanceCovered += (currentSpeed/100);
+                    // Distances were set at 60 frames a second; frame time keeps trips that long at any rate.
+                    distanceCovered += (currentSpeed/100) * 60 * Time.deltaTime;
                     if (distanceCovered >= destination.distance)
                     {
                         tState = TRAIN_STATE.PullIn;

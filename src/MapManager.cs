@@ -75,6 +75,11 @@ public class MapManager : MonoBehaviour
             transform.GetChild(1).gameObject.SetActive(true);
             transform.GetChild(2).gameObject.SetActive(true);
 
+            // The current city is pulled out with the used ones so it is never offered.
+            if (destinations.Remove(currentCity))
+            {
+                tmpList.Add(currentCity);
+            }
             for (int i = 0; i < 3; i++)
             {
                 nextDests[i] = new ScriptableCity();

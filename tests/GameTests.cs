@@ -230,6 +230,14 @@ public class GameTests
             Assert.True(LineShownUnder(panel));
         }
         Assert.Equal(3, new[] { Words(0, 0), Words(1, 0), Words(2, 0) }.Distinct().Count());
+
+        // The city the train is in is never offered, on any map.
+        for (int maps = 0; maps < 50; maps++)
+        {
+            Assert.DoesNotContain(city, new[] { Words(0, 0), Words(1, 0), Words(2, 0) });
+            map.GenerateMap();
+        }
+        Assert.Equal(6, map.destinations.Distinct().Count());
     }
 
     [Fact]
