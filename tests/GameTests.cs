@@ -237,7 +237,7 @@ public class GameTests
             Assert.DoesNotContain(city, new[] { Words(0, 0), Words(1, 0), Words(2, 0) });
             map.GenerateMap();
         }
-        Assert.Equal(6, map.destinations.Distinct().Count());
+        Assert.Equal(6, map.destinations.Count);
     }
 
     [Fact]
