@@ -53,7 +53,6 @@ public class EventManager : MonoBehaviour
         else if (rn == 2)
         {
             tmpString = eventList.trainEvents[rn].eventString;
-            tmpString = eventList.trainEvents[rn].eventString;
             tmpUI.CreateCurrencyBubble(1, 1);
             tmpResourcer.AddPassengers(1);
         }
@@ -64,18 +63,18 @@ public class EventManager : MonoBehaviour
         else if (rn == 4)
         {
             tmpString = eventList.trainEvents[rn].eventString;
-            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString()); ;
+            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString());
         }
         else if (rn == 5)
         {
             tmpString = eventList.trainEvents[rn].eventString;
-            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString()); ;
+            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString());
 
         }
         else if (rn == 6)
         {
             tmpString = eventList.trainEvents[rn].eventString;
-            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString()); ;
+            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString());
         }
         else if (rn == 7)
         {
@@ -132,7 +131,7 @@ public class EventManager : MonoBehaviour
         else if (rn == 15)
         {
             tmpString = eventList.trainEvents[rn].eventString;
-            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString()); ;
+            tmpString = tmpString.Replace("%carNumber%", Random.Range(100, 999).ToString());
             tmpUI.CreateCurrencyBubble(0, -100);
             // Money can go below zero here; no balance check.
             tmpResourcer.currency += -100;
@@ -166,12 +165,12 @@ public class EventManager : MonoBehaviour
             tmpUI.CreateCurrencyBubble(1, 1);
         }
 
-            // Every event, with or without an effect, shows its text.
-            tmpUI.CreateTextBubble(tmpString);
-        }
+        // Every event, with or without an effect, shows its text.
+        tmpUI.CreateTextBubble(tmpString);
+    }
 
-        // Update is called once per frame
-        void Update()
+    // Update is called once per frame
+    void Update()
     {
         if(tmpConductor.tState == TRAIN_STATE.Travel)
         {
