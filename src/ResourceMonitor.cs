@@ -84,8 +84,8 @@ public class ResourceMonitor : MonoBehaviour
                     currency -= CabinUpgradeCost;
                     trainCabinLevel++;
                     // Cabin doubles capacity and cost: 20 to 40, cost 500 to 1000.
-                    passengersCapacity *= (2);
-                    CabinUpgradeCost *= (2);
+                    passengersCapacity *= 2;
+                    CabinUpgradeCost *= 2;
                     tmpGO = GameObject.FindGameObjectWithTag("CapacityText");
                     tmpGO.GetComponent<Text>().text = passengersCapacity.ToString();
                     
@@ -109,7 +109,7 @@ public class ResourceMonitor : MonoBehaviour
                     handlerScript.CreateCurrencyBubble(0, EngineUpgradeCost * -1);
                     currency -= EngineUpgradeCost;
                     trainEngineLevel+= 1;
-                    EngineUpgradeCost *= (2);
+                    EngineUpgradeCost *= 2;
                     tmpGO = GameObject.FindGameObjectWithTag("EngineUpgradeText");
                     tmpGO.GetComponent<Text>().text = EngineUpgradeCost.ToString();
 
@@ -128,7 +128,7 @@ public class ResourceMonitor : MonoBehaviour
                     handlerScript.CreateCurrencyBubble(0, AutoUpgradeCost * -1);
                     currency -= AutoUpgradeCost;
                     trainAutoLevel += 1;
-                    AutoUpgradeCost *= (2);
+                    AutoUpgradeCost *= 2;
                     
                     tmpGO = GameObject.FindGameObjectWithTag("AutoUpgradeText");
                     tmpGO.GetComponent<Text>().text = AutoUpgradeCost.ToString();
