@@ -11,11 +11,11 @@ public class CurrencyPopupScript : MonoBehaviour
     
     public void CreateNewBubble(Sprite icon, int amount)
     {
-        Image icon1 = GetComponentInChildren<Image>();
-        icon1.sprite = icon;
+        Image iconImage = GetComponentInChildren<Image>();
+        iconImage.sprite = icon;
         // Random.Range with ints excludes the max, so the jitter is -20 to 9 on each axis.
         Vector3 pos = new Vector3(Random.Range(-20, 10),Random.Range(-20, 10), 0);
-        icon1.transform.position += pos;
+        iconImage.transform.position += pos;
         
         Text text = GetComponentInChildren<Text>();
         // Zero counts as a loss here and uses the fade-down animation with no sign.

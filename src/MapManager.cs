@@ -61,11 +61,11 @@ public class MapManager : MonoBehaviour
 
             rn = Random.Range(0, mapNodes.Count);
             transform.GetChild(0).position = mapNodes[rn].position;
-            char[] a = mapNodes[rn].name.ToCharArray();
+            char[] nodeName = mapNodes[rn].name.ToCharArray();
             // The node name must end in a digit; subtracting 48 turns the char '1' into line 1.
-            int b = a[a.Length - 1];
-            b -= 48;
-            lineHandler.SetLine(b, 1);
+            int line = nodeName[nodeName.Length - 1];
+            line -= 48;
+            lineHandler.SetLine(line, 1);
             transform.GetChild(1).gameObject.SetActive(false);
             transform.GetChild(2).gameObject.SetActive(false);
 
@@ -102,10 +102,10 @@ public class MapManager : MonoBehaviour
                 rn = Random.Range(0, mapNodes.Count);
                 transform.GetChild(i).position = mapNodes[rn].position;
                 tmpNodes.Add(mapNodes[rn]);
-                char[] a = mapNodes[rn].name.ToCharArray();
-                int b = a[a.Length - 1];
-                b -= 48;
-                lineHandler.SetLine(b, 1);
+                char[] nodeName = mapNodes[rn].name.ToCharArray();
+                int line = nodeName[nodeName.Length - 1];
+                line -= 48;
+                lineHandler.SetLine(line, 1);
                 // Used cities and nodes are pulled out for the loop so the three choices differ,
                 // then returned below.
                 mapNodes.RemoveAt(rn);
