@@ -283,9 +283,7 @@ public class Conductor : MonoBehaviour
 
     Vector3 Parallax(float speedModifier)
     {
-        Vector3 vector = Vector3.left;
-        vector *= currentSpeed * speedModifier * Time.deltaTime;
-        return vector;
+        return Vector3.left * (currentSpeed * speedModifier * Time.deltaTime);
      }
 
     /// <summary>
