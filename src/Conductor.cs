@@ -279,12 +279,12 @@ public class Conductor : MonoBehaviour
         layers[1].position += Parallax(1.0f);
         layers[2].position += Parallax(0.075f);
         layers[3].position += Parallax(0.025f);
-     }
+    }
 
     Vector3 Parallax(float speedModifier)
     {
         return Vector3.left * (currentSpeed * speedModifier * Time.deltaTime);
-     }
+    }
 
     /// <summary>
     /// Ignored outside Station so repeated clicks can't board twice or restart a trip.
